@@ -23,6 +23,11 @@ public class PausePanel : MonoBehaviour {
 
     }
 
+    public void OnPause()
+    {
+        GameManager.instance.ChangeGameState(GameManager.GameState.Pause);
+    }
+
     public void OnPlayResume()
     {	
         StartCoroutine(DelayPlay());

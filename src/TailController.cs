@@ -17,7 +17,7 @@ public class TailController : MonoBehaviour {
 	}
 
 	void Update () {
-		
+		TailManage();
 	}
 
 	public void OnDoublePickup()
