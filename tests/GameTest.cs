@@ -55,12 +55,15 @@ public abstract class GameTest
         return GameObject.Find("Kite").GetComponent<PlayerManager>();
     }
 
-    // Crashes the kite and runs frames until the game-over panel opens.
+    // Waits for a block, crashes it into the kite and runs frames until the game-over panel opens.
     protected static void CrashToGameOver()
     {
+        for (int i = 0; i < 200 && Count("Block") == 0; i++)
+            Frames(1);
         Run("crash");
         for (int i = 0; i < 100 && !GameObject.Find("GameOver"); i++)
             Frames(1);
+        Assert.NotNull(GameObject.Find("GameOver"));
     }
 
     protected static string Output(Action action)
