@@ -37,6 +37,9 @@ public class RoundTests : GameTest
         PlayerManager player = StartRound();
         Frames(Seconds(3.5f));
         Transform block = GameObject.FindGameObjectsWithTag("Block")[0].transform;
+        Color color = block.GetComponent<Block>().color;
+        Assert.Equal(color, block.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Assert.True(color.a == 1f && color.r >= 0x86 / 255f && color.g >= 0x86 / 255f && color.b >= 0x86 / 255f);
         float y = block.position.y;
         Frames(10);
         Assert.True(block.position.y < y);

@@ -10,7 +10,7 @@ namespace Facebook.Unity
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
     public delegate void InitDelegate();
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 
     public interface IResult
     {

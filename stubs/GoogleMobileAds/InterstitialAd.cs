@@ -1,26 +1,17 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api), an ad service: an interstitial loads at once,
 // and a shown one is dismissed on the next frame, as a user closing it. AdFailedToLoadEventArgs is in src/.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        public readonly List<string> TestDevices = new List<string>();
-
         public class Builder
         {
-            readonly AdRequest request = new AdRequest();
+            public Builder AddTestDevice(string deviceId) => this;
 
-            public Builder AddTestDevice(string deviceId)
-            {
-                request.TestDevices.Add(deviceId);
-                return this;
-            }
-
-            public AdRequest Build() => request;
+            public AdRequest Build() => new AdRequest();
         }
     }
 

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
-        public static bool HasScene(string name)
+        internal static bool HasScene(string name)
         {
             if (!scenes.ContainsKey(name))
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
@@ -114,7 +114,6 @@ namespace UnityEngine
         static void Frame()
         {
             frame++;
-            Time.unscaledDeltaTime = FrameStep;
             Time.deltaTime = FrameStep * Time.timeScale;
             time += Time.deltaTime;
             realtime += FrameStep;

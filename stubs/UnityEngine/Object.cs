@@ -33,10 +33,6 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o != null;
 
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
-
-        public override int GetHashCode() => base.GetHashCode();
-
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, Quaternion.identity);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
@@ -157,8 +153,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -175,8 +169,6 @@ namespace UnityEngine
         internal bool IsLive => !destroyed && !Root.prefab;
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
-        public GameObject gameObject => this;
 
         public void SetActive(bool value)
         {
@@ -291,7 +283,7 @@ namespace UnityEngine
 
         public Quaternion rotation { get => m_Rotation; set => m_Rotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Transform parent { get => m_Parent; set => SetParent(value); }
+        public Transform parent => m_Parent;
         public int childCount => children.Count;
 
         public void SetParent(Transform parent) => SetParent(parent, true);

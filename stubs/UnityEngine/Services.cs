@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = Host.FrameStep;
-        public static float unscaledDeltaTime { get; internal set; } = Host.FrameStep;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)Host.time;
@@ -21,9 +20,7 @@ namespace UnityEngine
         public static bool HasKey(string key) => Host.prefs.ContainsKey(key);
         public static int GetInt(string key) => Host.prefs.TryGetValue(key, out object v) && v is int i ? i : 0;
         public static void SetInt(string key, int value) => Host.prefs[key] = value;
-        public static string GetString(string key) => Host.prefs.TryGetValue(key, out object v) && v is string s ? s : "";
         public static void SetString(string key, string value) => Host.prefs[key] = value;
-        public static void DeleteAll() => Host.prefs.Clear();
     }
 
     public enum KeyCode { Escape }
@@ -57,7 +54,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
     }
