@@ -14,16 +14,21 @@ public class SocialTests : GameTest
         return rows;
     }
 
+    // Another player of the app, who posted a score earlier.
+    static void PostedBefore(string id, string name, int score)
+    {
+        FB.StandInUserId = id;
+        FB.StandInUserName = name;
+        FB.Init();
+        FB.LogInWithReadPermissions();
+        FB.API("me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "" + score } });
+        FB.LogOut();
+    }
+
     [Fact]
     public void FacebookSignInPostsTheScoreAndBothListsShowEachPlayer()
     {
-        FB.StandInUserId = "2002";
-        FB.StandInUserName = "Friend";
-        FB.Init();
-        FB.LogInWithReadPermissions();
-        FB.API("me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "99" } });
-        FB.LogOut();
-
+        PostedBefore("2002", "Friend", 99);
         FB.StandInUserId = "1001";
         FB.StandInUserName = "Player";
         Host.LoadScene("Launcher");
@@ -55,11 +60,9 @@ public class SocialTests : GameTest
     [Fact]
     public void FriendsListRetriesAfterAnErrorThenPostsTheSavedBest()
     {
-        FB.Init();
-        FB.LogInWithReadPermissions();
-        FB.API("me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "30" } });
-        FB.LogOut();
+        PostedBefore("1001", "Friend", 30);
         FB.StandInUserId = "2002";
+        FB.StandInUserName = "Player";
         PlayerPrefs.SetInt("highscore", 12);
         Host.LoadScene("Friends");
         string log = Output(() => Frames(5));
@@ -69,7 +72,7 @@ public class SocialTests : GameTest
 
         FB.LogInWithReadPermissions();
         Frames(5);
-        Assert.Equal(new[] { "Player Score: 30" }, Rows("FriendList"));
+        Assert.Equal(new[] { "Friend Score: 30" }, Rows("FriendList"));
         FB.API("app/scores", HttpMethod.GET, result => Assert.Contains("{\"score\":12,\"user\":{\"id\":\"2002\"", result.RawResult));
     }
 
