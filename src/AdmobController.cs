@@ -27,7 +27,9 @@ public class AdmobController : MonoBehaviour {
     {
         string adUnitId = "YOUR_AD_UNIT_ID";
 
-        // Create an interstitial.
+        // Release the previous interstitial, then create a new one.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
 
         // Create an ad request.
@@ -55,6 +57,8 @@ public class AdmobController : MonoBehaviour {
 		else
 		{
 			Debug.Log("Interstitial not loaded !!!!");
+			// A failed load is requested again, so a later game over can show it.
+			RequestInterstitial();
 		}
 	}
 

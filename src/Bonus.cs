@@ -24,8 +24,6 @@ public class Bonus : MonoBehaviour {
             return;
         }
 
-	    // This uses fixedDeltaTime inside Update, so the fall speed per second depends on frame
-	    // rate rather than being a steady 3 units.
-	    transform.position = transform.position - Vector3.up * Time.fixedDeltaTime * 3f;
+	    transform.position = transform.position - Vector3.up * Time.deltaTime * 3f;
 	}
 }

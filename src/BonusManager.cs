@@ -18,12 +18,14 @@ public class BonusManager : MonoBehaviour {
 
     public float timeToSpawnBonus = 15f;
     public float timeToSpawnStar = 10f;
+    private float startTimeToSpawnBonus;
 
     public float spawnTimeBonus { get; private set; }
     public float spawnTimeStar { get; private set; }
 
 	// Use this for initialization
 	void Start () {
+        startTimeToSpawnBonus = timeToSpawnBonus;
         spawnTimeBonus = timeToSpawnBonus;
         spawnTimeStar = timeToSpawnStar;
 	}
@@ -102,5 +104,9 @@ public class BonusManager : MonoBehaviour {
     {
         timePassedForBonus = 0f;
         timePassedForStar = 0f;
+        // A new run starts with the first bonus interval again.
+        timeToSpawnBonus = startTimeToSpawnBonus;
+        spawnTimeBonus = timeToSpawnBonus;
+        spawnTimeStar = timeToSpawnStar;
     }
 }

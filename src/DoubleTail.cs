@@ -142,8 +142,7 @@ public class DoubleTail : MonoBehaviour {
             leftTail.SetPosition(1, newEnd);
 
             Vector2[] col = leftCollider.points;
-            // This end point is written without subtracting the position, unlike DrawLineLeft.
-            col[1] = new Vector2(newEnd.x, newEnd.y);
+            col[1] = (new Vector2(newEnd.x, newEnd.y)) - (Vector2)transform.position;
             leftCollider.points = col;
             yield return new WaitForEndOfFrame();
         }
@@ -151,7 +150,7 @@ public class DoubleTail : MonoBehaviour {
         // The loop can overshoot, so the exact final end point is set here before handing control
         // back to DrawLineLeft.
         Vector2[] colLast = leftCollider.points;
-        colLast[1] = new Vector2(end1.x, end1.y);
+        colLast[1] = (new Vector2(end1.x, end1.y)) - (Vector2)transform.position;
         leftCollider.points = colLast;
         bLateActive1 = true;
     }
@@ -173,13 +172,13 @@ public class DoubleTail : MonoBehaviour {
             rightTail.SetPosition(1, newEnd);
 
             Vector2[] col = rightCollider.points;
-            col[1] = new Vector2(newEnd.x, newEnd.y);
+            col[1] = (new Vector2(newEnd.x, newEnd.y)) - (Vector2)transform.position;
             rightCollider.points = col;
             yield return new WaitForEndOfFrame();
         }
 
         Vector2[] colLast = rightCollider.points;
-        colLast[1] = new Vector2(end2.x, end2.y);
+        colLast[1] = (new Vector2(end2.x, end2.y)) - (Vector2)transform.position;
         rightCollider.points = colLast;
         bLateActive2 = true;
     }

@@ -26,7 +26,7 @@ public class FacebookListController : MonoBehaviour {
     public void Share()
     {
         FacebookDelegate<IShareResult> callback = new FacebookDelegate<IShareResult>(ShareCallback);
-        FB.ShareLink(new System.Uri("htttps://gooogle.com"), string.Empty, string.Empty, null, callback);
+        FB.ShareLink(new System.Uri("https://gooogle.com"), string.Empty, string.Empty, null, callback);
     }
     // Callback function on sharing
     private void ShareCallback(IShareResult result)
@@ -53,11 +53,15 @@ public class FacebookListController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The result is parsed with no check for cancel or error, so a failed request throws inside
-    /// the parser.
+    /// A cancelled or failed request is logged and leaves the list as it is.
     /// </summary>
     void ScoreCallback(IResult result)
     {
+        if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
+        {
+            Debug.Log("Scores Error: " + result.Error);
+            return;
+        }
         var users = FBUser.CreateFromRawResult(result);
         // Old rows are destroyed before the new ones are built, so calling ShowFriends again does
         // not duplicate them.

@@ -233,8 +233,7 @@ public class MarketController : MonoBehaviour {
         int fire_kite = PlayerPrefs.GetInt("kite7");
         int lightning_kite = PlayerPrefs.GetInt("kite10");
 
-        // The else-if chain reports at most one achievement per call, giving star priority over
-        // fire and fire over lightning.
+        // Each owned kite's achievement is reported once, until it is unlocked.
         if (star_kite == 1)
         {
             if (!achievement_unlocked_star_kite.IsUnlocked)
@@ -245,7 +244,8 @@ public class MarketController : MonoBehaviour {
 
             }
 
-        }else if (fire_kite == 1)
+        }
+        if (fire_kite == 1)
         {
             if (!achievement_unlocked_fire_kite.IsUnlocked)
             {
@@ -254,7 +254,8 @@ public class MarketController : MonoBehaviour {
 
             }
 
-        }else if (lightning_kite == 1)
+        }
+        if (lightning_kite == 1)
         {
             if (!achievement_unlocked_lightning_kite.IsUnlocked)
             {

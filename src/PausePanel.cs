@@ -30,6 +30,8 @@ public class PausePanel : MonoBehaviour {
 
     public void OnPlayResume()
     {	
+        // A second press starts the sequence over instead of running two at once.
+        StopAllCoroutines();
         StartCoroutine(DelayPlay());
     }
 

@@ -62,8 +62,8 @@ public class TailController : MonoBehaviour {
 	{
 		if(bDouble)
 		{
-			// Counts down by the fixed step and reverts once the remaining time drops below zero.
-			doubleTime -= Time.fixedDeltaTime;
+			// Counts down by the frame's time and reverts once the remaining time drops below zero.
+			doubleTime -= Time.deltaTime;
 			if(doubleTime < 0)
 			{
 				SetDouble(false);

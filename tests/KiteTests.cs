@@ -109,17 +109,23 @@ public class KiteTests : GameTest
     public void LineTailsGrowToTheLowerCornersAndSwitchOff()
     {
         StartRound();
+        Run("touch 800 960", "frames 1", "lift");
         DoubleTail lines = PlayerController.instance.doubleTail;
+        Vector2 kite = lines.transform.position;
+        Assert.NotEqual(0f, kite.x);
         lines.parent.SetActive(true);
         lines.ActivateTails();
         Frames(Seconds(0.5f));
         Assert.True(lines.leftTail.GetPosition(1).y > -3f);
+        // The colliders' points are local to the kite, as the drawn lines' ends are not.
+        Assert.Equal((Vector2)lines.leftTail.GetPosition(1) - kite, lines.leftCollider.points[1]);
+        Assert.Equal((Vector2)lines.rightTail.GetPosition(1) - kite, lines.rightCollider.points[1]);
         Frames(Seconds(1f));
         float width = 5f * 1080 / 1920;
         Assert.Equal(-width, lines.leftTail.GetPosition(1).x, 3);
         Assert.Equal(width, lines.rightTail.GetPosition(1).x, 3);
         Assert.Equal(-3f, lines.rightTail.GetPosition(1).y, 3);
-        Assert.Equal(new Vector2(-width, -3f), lines.leftCollider.points[1]);
+        Assert.Equal(new Vector2(-width, -3f) - kite, lines.leftCollider.points[1]);
 
         Frames(Seconds(9f));
         Assert.False(lines.parent.activeSelf || lines.leftTail.enabled || lines.rightCollider.enabled);

@@ -1,3 +1,4 @@
+using GoogleMobileAds.Api;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -177,6 +178,19 @@ public class RoundTests : GameTest
             log = Output(() => Frames(Seconds(0.5f)));
             Assert.Equal(round == 3, log.Contains("AD LOADED"));
             Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void AnAdThatFailedToLoadIsRequestedAgainAndShowsThreeGameOversLater()
+    {
+        InterstitialAd.StandInFailNextLoad = true;
+        StartRound();
+        for (int round = 1; round <= 6; round++)
+        {
+            Assert.Equal(round == 6, Output(CrashToGameOver).Contains("AD OPENING"));
+            Run("click GameOverPanel.OnPlayAgain");
+            Frames(Seconds(0.5f));
         }
     }
 

@@ -46,8 +46,9 @@ public class SocialTests : GameTest
         Assert.Equal(new[] { "Friend Score: 99", "Player Score: " + score }, Rows("FriendList"));
         Assert.Equal(Rows("FriendList"), Rows("ScoreList"));
 
-        string log = Output(() => Run("click FBScript.Share", "click FBScript.Invite"));
+        string log = Output(() => Run("click FBScript.Share", "click FBScript.Invite", "click FacebookListController.Share"));
         Assert.Contains("Shared: 1001_", log);
+        Assert.DoesNotContain("ShareLink Error", log);
         Assert.Contains("Invited: ", log);
         Run("click FBScript.Logout");
         Assert.False(FB.IsLoggedIn);

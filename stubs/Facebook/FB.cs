@@ -120,8 +120,11 @@ namespace Facebook.Unity
             callback?.Invoke(result);
         }
 
+        // A link the share dialog can't open (not http or https) is refused.
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null) =>
-            callback?.Invoke(IsLoggedIn ? new Result { PostId = userId + "_" + ++sent } : Result.Failed("No user is signed in"));
+            callback?.Invoke(!IsLoggedIn ? Result.Failed("No user is signed in")
+                : contentURL != null && contentURL.Scheme != Uri.UriSchemeHttp && contentURL.Scheme != Uri.UriSchemeHttps ? Result.Failed("Invalid link " + contentURL)
+                : new Result { PostId = userId + "_" + ++sent });
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null) =>
             callback?.Invoke(IsLoggedIn ? new Result { RequestID = "request_" + ++sent } : Result.Failed("No user is signed in"));

@@ -1,5 +1,5 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api), an ad service: an interstitial loads at once,
-// and a shown one is dismissed on the next frame, as a user closing it. AdFailedToLoadEventArgs is in src/.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api), an ad service: an interstitial loads at once
+// (or fails, when a test asks), and a shown one is dismissed on the next frame, as a user closing it. AdFailedToLoadEventArgs is in src/.
 using System;
 using UnityEngine;
 
@@ -17,6 +17,9 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        // Set by a test: the next load fails, as it does with no network.
+        public static bool StandInFailNextLoad;
+
         bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -28,11 +31,19 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            if (StandInFailNextLoad)
+            {
+                StandInFailNextLoad = false;
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Network error" });
+                return;
+            }
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() => loaded;
+
+        public void Destroy() => loaded = false;
 
         public void Show()
         {

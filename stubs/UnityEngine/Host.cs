@@ -100,6 +100,7 @@ namespace UnityEngine
             Social.Active = new LocalPlatform();
             GooglePlayGames.PlayGamesPlatform.ResetStandIn();
             Facebook.Unity.FB.ResetStandIn();
+            GoogleMobileAds.Api.InterstitialAd.StandInFailNextLoad = false;
         }
 
         public static void RunFrames(int count)

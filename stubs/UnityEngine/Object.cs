@@ -260,6 +260,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null));
+
+        public void StopAllCoroutines() => Host.coroutines.ForEach(co => co.done |= co.owner == this);
     }
 
     public class Transform : Component, IEnumerable
