@@ -29,7 +29,9 @@ public class AdmobController : MonoBehaviour {
 
         // Release the previous interstitial, then create a new one.
         if (interstitial != null)
+        {
             interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         // Create an ad request.
