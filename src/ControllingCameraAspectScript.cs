@@ -6,8 +6,8 @@ public class ControllingCameraAspectScript : MonoBehaviour {
 	void Start () {
 		// 0.5625 is 9:16 portrait.
 		float targetaspect = 0.5625f; 
-		float widowAspect = (float)Screen.width / (float)Screen.height;
-		float scaleheight = widowAspect / targetaspect;
+		float windowAspect = (float)Screen.width / (float)Screen.height;
+		float scaleheight = windowAspect / targetaspect;
 		Camera camera = GetComponent<Camera>();
 		// When the screen is narrower than 9:16, it letterboxes with bars top and bottom.
 		// Otherwise it pillarboxes at the sides. For example, a 1080x2400 screen gives scaleheight

@@ -70,20 +70,20 @@ public class FBScript : MonoBehaviour {
                 tScore.text = "Score: " + scoreText;
                 var fAvatar = item.transform.Find("Avatar");
 
-                Image imgAvater = fAvatar.GetComponent<Image>();
+                Image imgAvatar = fAvatar.GetComponent<Image>();
                 // The default avatar stays in place if the picture request fails.
-                imgAvater.sprite = defaultAvatar;
+                imgAvatar.sprite = defaultAvatar;
                 FB.API("/" + scoreID + "/picture?type=square&width=128&height=128", HttpMethod.GET, pictureResult =>
                 {
                     if (pictureResult.Error != null)
                     {
                         Debug.LogError("Picture failed!");
                     }                    
-                    else if (imgAvater != null)
+                    else if (imgAvatar != null)
                     {
                         // The rect assumes the returned texture is 128x128, as asked for in the
                         // request.
-                        imgAvater.sprite = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f));
+                        imgAvatar.sprite = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f));
                     }
                 });
 

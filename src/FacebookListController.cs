@@ -89,8 +89,8 @@ public class FacebookListController : MonoBehaviour {
             tScore.text = "Score: " + scoreText;
             var fAvatar = item.transform.Find("Avatar");
 
-            Image imgAvater = fAvatar.GetComponent<Image>();
-            imgAvater.sprite = defaultAvatar;
+            Image imgAvatar = fAvatar.GetComponent<Image>();
+            imgAvatar.sprite = defaultAvatar;
             FB.API("/" + scoreID + "/picture?type=square&width=128&height=128", HttpMethod.GET, pictureResult =>
             {
                 if (pictureResult.Error != null)
@@ -101,7 +101,7 @@ public class FacebookListController : MonoBehaviour {
                 {
                     // If the row was destroyed before the picture arrived, this assignment hits a
                     // destroyed Image.
-                    imgAvater.sprite = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f));
+                    imgAvatar.sprite = Sprite.Create(pictureResult.Texture, new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f));
                 }
             });
 

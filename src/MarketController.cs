@@ -111,7 +111,7 @@ public class MarketController : MonoBehaviour {
         {
             Vector3 from = kitesParent.transform.position;
             Vector3 to = from - Vector3.right * 6;
-            StartCoroutine(SmootMove(from, to, 0.5f));
+            StartCoroutine(SmoothMove(from, to, 0.5f));
             kiteIndex++;
             OnKiteChanged();
         }
@@ -123,7 +123,7 @@ public class MarketController : MonoBehaviour {
         {
             Vector3 from = kitesParent.transform.position;
             Vector3 to = from + Vector3.right * 6;
-            StartCoroutine(SmootMove(from, to, 0.5f));
+            StartCoroutine(SmoothMove(from, to, 0.5f));
             kiteIndex--;
             OnKiteChanged();
         }
@@ -160,7 +160,7 @@ public class MarketController : MonoBehaviour {
         textKiteCost.text = kiteCost;
     }
 
-    IEnumerator SmootMove(Vector3 startPos, Vector3 endPos,float time)
+    IEnumerator SmoothMove(Vector3 startPos, Vector3 endPos,float time)
     {
         float passedTime = 0f;
         float maxTime = time;

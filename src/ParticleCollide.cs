@@ -26,7 +26,7 @@ public class ParticleCollide : MonoBehaviour {
             if(block.blockType == Block.BlockType.Hunter)
             {
                 block.Kill();
-                playerManager.OnHunterDesroyed();
+                playerManager.OnHunterDestroyed();
             }
             else
             {

@@ -91,7 +91,7 @@ public class PlayerController : MonoBehaviour {
             Block block = go.GetComponent<Block>();
             block.Kill();
             if (block.blockType == Block.BlockType.Hunter)
-                playerManager.OnHunterDesroyed();
+                playerManager.OnHunterDestroyed();
             else
                 playerManager.OnBlockDestroyed();
         }

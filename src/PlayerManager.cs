@@ -29,7 +29,7 @@ public class PlayerManager : MonoBehaviour {
     PlayerController controller;
     Animator comboAnimator;
     int comboVal;
-    int hunterDetroyed;
+    int hunterDestroyed;
 
     /// <summary>
     /// These are lifetime targets. They are floats so the progress percentage is computed in
@@ -170,11 +170,11 @@ public class PlayerManager : MonoBehaviour {
     /// A hunter counts as 5 blocks but never touches the combo. Lifetime hunter progress moves only
     /// when not heading and the "achievements" key exists.
     /// </summary>
-    public void OnHunterDesroyed()
+    public void OnHunterDestroyed()
     {
         int destBlock = 5;
         destroyedBlocks += destBlock;
-        hunterDetroyed++;
+        hunterDestroyed++;
         if (!controller.bHeading)
         {
             if (PlayerPrefs.HasKey("achievements"))

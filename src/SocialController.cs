@@ -23,14 +23,14 @@ public class SocialController : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		bFacebookActivity = true;
-		UpdateAcitivityOfPlayGames();
+		UpdateActivityOfPlayGames();
 		if(bPlayGamesActivity)
 			EnablePlayGames();
 		else
 			DisablePlayGames();
 	}
 
-	void UpdateAcitivityOfPlayGames()
+	void UpdateActivityOfPlayGames()
 	{
 		bPlayGamesActivity = true;
 	}

@@ -51,7 +51,7 @@ public class RuleTests : GameTest
         }
         Assert.Equal(2, PlayerPrefs.GetInt("star"));
 
-        player.OnHunterDesroyed();
+        player.OnHunterDestroyed();
         Block hunter = ((GameObject)Object.Instantiate(Find<BlockManager>().blockDestroyer, new Vector3(0f, -6.99f, 0f), Quaternion.identity)).GetComponent<Block>();
         hunter.blockType = Block.BlockType.Hunter;
         Frames(2);

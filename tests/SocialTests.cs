@@ -108,8 +108,8 @@ public class SocialTests : GameTest
         PlayGamesPlatform.Activate().localUser.Authenticate(null);
         for (int i = 0; i < 101; i++)
             player.OnBlockDestroyed();
-        player.OnHunterDesroyed();
-        player.OnHunterDesroyed();
+        player.OnHunterDestroyed();
+        player.OnHunterDestroyed();
         Frames(1);
         Dictionary<string, double> progress = PlayGamesPlatform.Instance.Progress;
         Assert.Equal(101, PlayerPrefs.GetInt("total_block_destroy"));
