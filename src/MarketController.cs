@@ -88,14 +88,13 @@ public class MarketController : MonoBehaviour {
         if (Input.GetMouseButtonUp(0))
         {
             endPos = Input.mousePosition;
-            // Despite its name this is the horizontal drag; anything within 5 pixels counts as a
-            // tap and does not scroll.
-            float distanceY = endPos.x - startPos.x;
-            if (Mathf.Abs(distanceY) > 5)
+            // Anything within 5 pixels counts as a tap and does not scroll.
+            float distanceX = endPos.x - startPos.x;
+            if (Mathf.Abs(distanceX) > 5)
             {
 
                 // Dragging right reveals the previous kite, so it moves the index down.
-                if (distanceY > 0)
+                if (distanceX > 0)
                     GoLeft();
                 else
                     GoRight();
