@@ -95,7 +95,7 @@ public class Block : MonoBehaviour {
 
                 if (player != null)
                 {
-                    GameObject.Find("Kite").GetComponent<PlayerManager>().ComboReset();
+                    player.GetComponent<PlayerManager>().ComboReset();
                 }
             }
 

@@ -12,8 +12,8 @@ public class ParticleCollide : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        playerManager = base.transform.parent.parent.GetComponent<PlayerManager>();
-        playerController = base.transform.parent.parent.GetComponent<PlayerController>();
+        playerManager = transform.parent.parent.GetComponent<PlayerManager>();
+        playerController = transform.parent.parent.GetComponent<PlayerController>();
 
     }
 	

@@ -76,7 +76,7 @@ public class PlayerManager : MonoBehaviour {
         //if no texttime reference, find it in the HUD
         if (textTime == null)
         {
-            textTime = GameObject.Find("HUD").transform.transform.FindChild("GUI").FindChild("TimeWindow").FindChild("TextTime").GetComponent<Text>();
+            textTime = GameObject.Find("HUD").transform.FindChild("GUI").FindChild("TimeWindow").FindChild("TextTime").GetComponent<Text>();
             textTime.text = "0";
         }
 
